@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class DropdownSample : MonoBehaviour
+{
+    [SerializeField] private TextMeshProUGUI text;
+    [SerializeField] private TMP_Dropdown dropdownWithoutPlaceholder;
+    [SerializeField] private TMP_Dropdown dropdownWithPlaceholder;
+    public void OnButtonClick()
+    {
+        // Only the dropdown with a placeholder can report -1 (nothing selected), so only it is
+        // checked.
+        text.text = (dropdownWithPlaceholder.value > -1)
+            ? "Selected values:\n"
+                + dropdownWithoutPlaceholder.value + " - "
+                + dropdownWithPlaceholder.value
+            : "Error: Please make a selection";
+    }
+}
