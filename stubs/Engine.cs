@@ -133,6 +133,8 @@ namespace UnityEngine {
             }
         }
 
+        public int childCount => children.Count;
+
         public Transform GetChild(int index) {
             return children[index];
         }
