@@ -250,7 +250,7 @@ namespace UnityEngine {
         internal static double time => frame / 60.0;
 
         /// <summary>Every object of the scene, parents before their children.</summary>
-        public static List<GameObject> All() {
+        internal static List<GameObject> All() {
             var all = new List<GameObject>();
             foreach (GameObject root in roots) Collect(root, all);
             return all;

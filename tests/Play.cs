@@ -26,6 +26,11 @@ static class Play {
         return output.ToString();
     }
 
+    /// <summary>Row y of the map, x from -1 to 26, as the start's tiles command shows it.</summary>
+    public static string[] Row(string map, int y) {
+        return Run("tiles " + map + " " + y).Trim().Split(' ');
+    }
+
     public static T Get<T>(string name) {
         return GameObject.Find(name).GetComponent<T>();
     }

@@ -13,9 +13,6 @@ public class RunTests {
     static bool Shown(string name) => Play.Get<TextMeshProUGUI>(name).enabled;
     static bool Arc(int i) => Play.Get<Image>("electricArc (" + i + ")").enabled;
 
-    /// <summary>Row y of the map, x from -1 to 26, as the start's tiles command shows it.</summary>
-    static string[] Row(string map, int y) => Play.Run("tiles " + map + " " + y).Trim().Split(' ');
-
     [Fact]
     public void TheStartTriggerPresentsTheRun() {
         Play.Start("wait 8", "touch StartMoveStage", "wait 0.3");
@@ -78,19 +75,19 @@ public class RunTests {
         Assert.InRange(crossed, 12, 17);
         Assert.Null(GameObject.Find("Details"));
         foreach (string map in Maps) {
-            Assert.All(Row(map, crossed - 1), tile => Assert.Equal(".", tile));
-            Assert.All(Row(map, crossed + 18), tile => Assert.Equal(".", tile));
+            Assert.All(Play.Row(map, crossed - 1), tile => Assert.Equal(".", tile));
+            Assert.All(Play.Row(map, crossed + 18), tile => Assert.Equal(".", tile));
         }
         for (int y = 18; y <= crossed + 17; y++) {
-            string[] wall = Row("Enviroment", y);
+            string[] wall = Play.Row("Enviroment", y);
             Assert.True(wall[0] == "ColumnOuter" && wall[27] == "ColumnOuter");
-            Assert.All(Row("Black", y)[1..27], tile => Assert.Equal("Black", tile));
-            string[] background = Row("Background", y);
+            Assert.All(Play.Row("Black", y)[1..27], tile => Assert.Equal("Black", tile));
+            string[] background = Play.Row("Background", y);
             Assert.Equal(new[] { 0, 4, 8, 12, 13, 17, 21, 25 }, Enumerable.Range(0, 26).Where(x => background[x + 1] == "Background"));
             if ((y - 17) % 6 == 0) {
                 Assert.True(wall[1] == "Grill" && wall[26] == "Grill");
                 AssertDoors(wall, "Wall1", 4, 4);
-                Assert.All(Row("Scaffolds", y)[2..26], tile => Assert.Equal("Scaffold", tile));
+                Assert.All(Play.Row("Scaffolds", y)[2..26], tile => Assert.Equal("Scaffold", tile));
             } else {
                 Assert.True(wall[1] == "ColumnLeft" && wall[26] == "ColumnRight");
                 Assert.All(wall[2..26], tile => Assert.Equal(".", tile));
@@ -116,7 +113,7 @@ public class RunTests {
         Assert.Equal(18, Play.Get<Stage>("Stage").rowsDeleted);
         Transform cube = cubes.GetChild(0);
         Assert.Equal("Cube(Clone)", cube.name);
-        Assert.Equal("Wall1", Row("Enviroment", 35)[(int)cube.position.x + 1]);
+        Assert.Equal("Wall1", Play.Row("Enviroment", 35)[(int)cube.position.x + 1]);
         Assert.Equal(1, cubes.childCount);
     }
 
@@ -130,13 +127,13 @@ public class RunTests {
         Play.Run("wait 29");
         Assert.Equal((5, 2, 4, 2, 3), (stage.eachRowDraw, stage.amountDoors, stage.doorSizeBlocks, stage.cubesPerRow, stage.eachRowDrawCubes));
         Assert.True(stage.rowsDeleted >= 15);
-        AssertDoors(Row("Enviroment", 112), "Wall2", 2, 4);
+        AssertDoors(Play.Row("Enviroment", 112), "Wall2", 2, 4);
         Assert.Equal(5 + 2, cubes.childCount);
 
         Play.Run("wait 100");
         Assert.Equal((4, 2, 3, 2, 2), (stage.eachRowDraw, stage.amountDoors, stage.doorSizeBlocks, stage.cubesPerRow, stage.eachRowDrawCubes));
         Assert.True(stage.rowsDeleted >= 4);
-        AssertDoors(Row("Enviroment", 176), "Wall3", 2, 3);
+        AssertDoors(Play.Row("Enviroment", 176), "Wall3", 2, 3);
     }
 
     [Fact]
