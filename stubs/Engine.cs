@@ -22,17 +22,7 @@ namespace UnityEngine {
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
             GameObject root = original as GameObject ?? (original as Component).gameObject;
             var copies = new Dictionary<Object, Object>();
-            var pairs = new List<(Component from, Component to)>();
-            GameObject copy = Engine.Copy(root, null, copies, pairs);
-            foreach (var (from, to) in pairs) {
-                for (Type type = from.GetType(); type != typeof(Component); type = type.BaseType) {
-                    foreach (FieldInfo field in type.GetFields(Engine.Members | BindingFlags.DeclaredOnly)) {
-                        if (!field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField)))) {
-                            field.SetValue(to, Engine.CopyOf(field.GetValue(from), copies));
-                        }
-                    }
-                }
-            }
+            GameObject copy = Engine.Clone(root, copies);
             copy.name = root.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
@@ -305,8 +295,24 @@ namespace UnityEngine {
             }
         }
 
-        internal static GameObject Copy(GameObject original, Transform parent, Dictionary<Object, Object> copies,
-                                        List<(Component, Component)> pairs) {
+        /// <summary>Copies the hierarchy, then the public and [SerializeField] fields of its components.</summary>
+        internal static GameObject Clone(GameObject original, Dictionary<Object, Object> copies) {
+            var pairs = new List<(Component from, Component to)>();
+            GameObject copy = Copy(original, null, copies, pairs);
+            foreach (var (from, to) in pairs) {
+                for (Type type = from.GetType(); type != typeof(Component); type = type.BaseType) {
+                    foreach (FieldInfo field in type.GetFields(Members | BindingFlags.DeclaredOnly)) {
+                        if (!field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField)))) {
+                            field.SetValue(to, CopyOf(field.GetValue(from), copies));
+                        }
+                    }
+                }
+            }
+            return copy;
+        }
+
+        static GameObject Copy(GameObject original, Transform parent, Dictionary<Object, Object> copies,
+                               List<(Component, Component)> pairs) {
             var copy = new GameObject(original.name) { tag = original.tag };
             copies[original] = copy;
             copies[original.transform] = copy.transform;
@@ -322,7 +328,8 @@ namespace UnityEngine {
             return copy;
         }
 
-        internal static object CopyOf(object value, Dictionary<Object, Object> copies) {
+        /// <summary>A reference inside the copy goes to its copy; a list is copied item by item.</summary>
+        static object CopyOf(object value, Dictionary<Object, Object> copies) {
             if (value is Object obj && copies.TryGetValue(obj, out Object copy)) return copy;
             if (value is IList list && value.GetType().IsGenericType) {
                 var listCopy = (IList)Activator.CreateInstance(value.GetType());
