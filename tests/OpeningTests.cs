@@ -22,7 +22,11 @@ public class OpeningTests {
         Assert.False(Link(1));
         Assert.Equal(Color.black, Play.Get<SpriteRenderer>("Eye").color);
 
-        log += Play.Run("wait 5.3");
+        log += Play.Run("wait 2.3");
+        Assert.Equal("ClawOpen", Play.Get<SpriteRenderer>("Hand").sprite.name);
+        Assert.Null(GameObject.Find("Cube(Clone)"));
+
+        log += Play.Run("wait 3");
         Assert.True(GameObject.Find("Claw").transform.position.x < 7.94f);
         Assert.True(GameObject.Find("Chain").transform.position.y > 13.12f);
         Assert.False(Link(1) || Link(2) || Link(3) || Link(4));

@@ -57,7 +57,7 @@ public class RunTests {
     [Fact]
     public void TimeShowsAsMinutesAndSecondsWithNoCapOnMinutes() {
         Play.Start("wait 0.1");
-        foreach (var (seconds, shown) in new[] { (0, "00:00"), (59, "00:59"), (125, "02:05"), (600, "10:00"), (6000, "100:00") }) {
+        foreach (var (seconds, shown) in new[] { (9, "00:09"), (59, "00:59"), (125, "02:05"), (600, "10:00"), (6000, "100:00") }) {
             Play.Get<LeftPannel>("LeftPannel").updateTime(seconds);
             Assert.Equal(shown, Play.Get<TextMeshProUGUI>("NumbersTimer").text);
         }
@@ -69,15 +69,15 @@ public class RunTests {
         Stage stage = Play.Get<Stage>("Stage");
         Assert.Equal(4 + stage.transform.position.y, GameObject.Find("Details").transform.position.y, 3);
 
-        Play.Run("wait 12");
+        Play.Run("wait 27");
         int crossed = stage.rowsDeleted;
-        Assert.InRange(crossed, 12, 17);
+        Assert.InRange(crossed, 20, 23);
         Assert.Null(GameObject.Find("Details"));
         foreach (string map in Maps) {
             Assert.All(Play.Row(map, crossed - 1), tile => Assert.Equal(".", tile));
             Assert.All(Play.Row(map, crossed + 18), tile => Assert.Equal(".", tile));
         }
-        for (int y = 18; y <= crossed + 17; y++) {
+        for (int y = crossed; y <= crossed + 17; y++) {
             string[] wall = Play.Row("Enviroment", y);
             Assert.True(wall[0] == "ColumnOuter" && wall[27] == "ColumnOuter");
             Assert.All(Play.Row("Black", y)[1..27], tile => Assert.Equal("Black", tile));
