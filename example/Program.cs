@@ -58,7 +58,7 @@ public static class Program {
                 case "pick":
                     Find(Head(rest, out string value)).GetComponent<TMP_Dropdown>().value = (int)Number(value);
                     return "picked " + value + "\n";
-                case "type": return Type(words[1].Split(' ', 2));
+                case "type": return Type(rest.Split(' ', 2));
                 default: return "unknown command: " + words[0] + "\n";
             }
         } catch (Exception e) {
