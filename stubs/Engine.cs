@@ -116,11 +116,16 @@ namespace UnityEngine {
             get => parentTransform;
             set {
                 Vector3 world = position;
-                if (parentTransform == null) Engine.roots.Remove(gameObject); else parentTransform.children.Remove(this);
+                Detach();
                 parentTransform = value;
                 if (value == null) Engine.roots.Add(gameObject); else value.children.Add(this);
                 position = world;
             }
+        }
+
+        /// <summary>Takes the object out of its parent's children, or out of the scene's roots.</summary>
+        internal void Detach() {
+            if (parentTransform == null) Engine.roots.Remove(gameObject); else parentTransform.children.Remove(this);
         }
 
         public int childCount => children.Count;
@@ -276,8 +281,7 @@ namespace UnityEngine {
 
         /// <summary>Takes the object and its children out of the scene and calls OnDestroy.</summary>
         internal static void Remove(GameObject gameObject) {
-            Transform parent = gameObject.transform.parent;
-            if (parent == null) roots.Remove(gameObject); else parent.children.Remove(gameObject.transform);
+            gameObject.transform.Detach();
             var tree = new List<GameObject>();
             Collect(gameObject, tree);
             foreach (MonoBehaviour script in tree.SelectMany(g => g.GetComponents<MonoBehaviour>())) Call(script, "OnDestroy");
