@@ -47,7 +47,8 @@ public class Cube : MonoBehaviour
     //When the cube is picked, visual effects are called byt ParticleSystem
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.tag == "Player")
+        // A hidden mesh marks a picked cube, so a second touch before removal scores nothing.
+        if (collision.gameObject.tag == "Player" && cube.GetComponent<MeshRenderer>().enabled)
         {
             //find the stage 
             GameObject.Find("Stage").GetComponent<GameCondition>().addScore();

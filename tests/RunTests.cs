@@ -149,7 +149,8 @@ public class RunTests {
         Assert.False(mesh.enabled);
         Assert.True(Play.Get<ParticleSystem>("PickedUp").isPlaying);
 
-        Play.Run("wait 0.5");
+        Play.Run("leave CubeHitbox", "wait 0.5", "touch CubeHitbox");
+        Assert.Equal("20", Play.Get<TextMeshProUGUI>("NumbersScore").text);
         Assert.True(GameObject.Find("Canvas").transform.position.y > textY + 0.2f);
         Assert.True(Shown("Plus20"));
 
