@@ -100,7 +100,7 @@ public class PlayerBehavior : MonoBehaviour {
 
     public IEnumerator ReactivateInputs() {
         // A stun lasts three seconds and turns input back on even if something else turned it off
-        // in the meantime.
+        // in the meantime; only killPlayer stops it, so a dead craft stays off.
         yield return new WaitForSeconds(3.0f);
         playerInputs = true;
         eye.GetComponent<Eye>().turnOnEye();
@@ -108,6 +108,7 @@ public class PlayerBehavior : MonoBehaviour {
     }
 
     public void killPlayer() {
+        StopAllCoroutines();
         playerInputs = false;
         StartCoroutine("DisengageEngines");
         eye.GetComponent<Eye>().turnOffEye();

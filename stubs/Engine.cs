@@ -178,6 +178,10 @@ namespace UnityEngine {
             }
         }
 
+        public void StopAllCoroutines() {
+            foreach (Routine routine in routines) routine.stopped = true;
+        }
+
         public void Invoke(string methodName, float time) {
             calls.Add(new Invocation { name = methodName, time = Engine.time + time, repeatRate = -1 });
         }
