@@ -51,7 +51,7 @@ public static class Program {
                     return Contact(rest, words[0] == "touch" ? "OnTriggerEnter2D" : "OnTriggerExit2D");
                 case "click":
                     Button button = Find(rest).GetComponent<Button>();
-                    Engine.Frame(button.onClick.Invoke);
+                    Engine.Frame(() => { if (button.interactable) button.onClick.Invoke(); });
                     return "clicked " + rest + "\n";
                 case "show": return Show(Find(rest));
                 case "tiles": return Tiles(Head(rest, out string y), y);

@@ -13,6 +13,7 @@ public class resetGame : MonoBehaviour {
     Button button;
 
     public void RestartMyGame() {
+        button.interactable = false;
         StartCoroutine("pressedDown");
     }
 

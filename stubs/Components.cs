@@ -132,6 +132,7 @@ namespace UnityEngine.UI {
 
     public class Button : Behaviour {
         public Events.UnityEvent onClick = new();
+        public bool interactable = true;
     }
 }
 
