@@ -1,4 +1,3 @@
-using Unity.VisualScripting;
 using UnityEngine;
 using UnityEngine.Tilemaps;
 
@@ -6,7 +5,7 @@ public class Electrocution : MonoBehaviour
 {
 
     public Tilemap tilemap;
-    private UnityEngine.Object player;
+    private PlayerBehavior player;
 
     /// <summary>
     /// The player is looked up once; every push uses this reference.
@@ -22,7 +21,7 @@ public class Electrocution : MonoBehaviour
     {
         if (collision.gameObject.tag == "Player")
         {
-            player.GetComponent<PlayerBehavior>().electrocutePlayer();
+            player.electrocutePlayer();
             // Points from the trap to the player. The push is the player's current speed × 200, so
             // a player at rest gets no push.
             Vector2 direction = new Vector2(collision.transform.position.x - transform.position.x, collision.transform.position.y - transform.position.y);

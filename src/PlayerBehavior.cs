@@ -1,5 +1,4 @@
 using System.Collections;
-using Unity.VisualScripting;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PlayerBehavior : MonoBehaviour {
     Rigidbody2D rbLeftEngine, rbRightEngine, rbPlayer;
-    Object eye;
+    Eye eye;
     bool playerInputs = false, leftArrowIsPressed = false, rightArrowIsPressed = false;
     public ParticleSystem leftSmoke, rightSmoke, leftFlame, rightFlame;
     float lastX; 
@@ -93,7 +92,7 @@ public class PlayerBehavior : MonoBehaviour {
     public void electrocutePlayer() {
         playerInputs = false;
         StartCoroutine(ReactivateInputs());
-        eye.GetComponent<Eye>().turnOffEye();
+        eye.turnOffEye();
         stopRightEngineAnimations();
         stopLeftEngineAnimations();
     }
@@ -103,7 +102,7 @@ public class PlayerBehavior : MonoBehaviour {
         // in the meantime; only killPlayer stops it, so a dead craft stays off.
         yield return new WaitForSeconds(3.0f);
         playerInputs = true;
-        eye.GetComponent<Eye>().turnOnEye();
+        eye.turnOnEye();
         resetPressed();
     }
 
@@ -111,7 +110,7 @@ public class PlayerBehavior : MonoBehaviour {
         StopAllCoroutines();
         playerInputs = false;
         StartCoroutine("DisengageEngines");
-        eye.GetComponent<Eye>().turnOffEye();
+        eye.turnOffEye();
     }
 
     public void DisengageEngines() {

@@ -177,12 +177,3 @@ namespace TMPro {
         public abstract char Validate(ref string text, ref int pos, char ch);
     }
 }
-
-namespace Unity.VisualScripting {
-    public static class ComponentHolderProtocol {
-        /// <summary>GetComponent on a field typed Object that holds a component or a game object.</summary>
-        public static T GetComponent<T>(this UnityEngine.Object uo) {
-            return uo is GameObject gameObject ? gameObject.GetComponent<T>() : ((Component)uo).GetComponent<T>();
-        }
-    }
-}
