@@ -15,7 +15,7 @@ public class Rail : MonoBehaviour
     GameObject leftPannel, rightPannel;
 
     ParticleSystem leftPannelSparks;
-    ParticleSystem righPanneltSparks;
+    ParticleSystem rightPannelSparks;
     ParticleSystem leftSparksCenterPannel;
     ParticleSystem rightSparksCenterPannel;
 
@@ -26,7 +26,7 @@ public class Rail : MonoBehaviour
         rightSparksCenterPannel = GameObject.Find("RightSparksCenterPannel").GetComponent<ParticleSystem>();
 
         leftPannelSparks = GameObject.Find("LeftPannelSparks").GetComponent<ParticleSystem>();
-        righPanneltSparks = GameObject.Find("RightPannelSparks").GetComponent<ParticleSystem>();
+        rightPannelSparks = GameObject.Find("RightPannelSparks").GetComponent<ParticleSystem>();
 
         LeftCoilSparks = GameObject.Find("LeftCoilSparks").GetComponent<ParticleSystem>();
         RightCoilSparks = GameObject.Find("RightCoilSparks").GetComponent<ParticleSystem>();
@@ -41,33 +41,33 @@ public class Rail : MonoBehaviour
     }
 
     void playSparksCoils() {
-        LeftCoilSparks.GetComponent<ParticleSystem>().Play();
-        RightCoilSparks.GetComponent<ParticleSystem>().Play();
+        LeftCoilSparks.Play();
+        RightCoilSparks.Play();
     } 
     
     void stopSparksCoils() {
-        LeftCoilSparks.GetComponent<ParticleSystem>().Stop();
-        RightCoilSparks.GetComponent<ParticleSystem>().Stop();
+        LeftCoilSparks.Stop();
+        RightCoilSparks.Stop();
     }
 
     void playSparksCenter() {
-        leftSparksCenterPannel.GetComponent<ParticleSystem>().Play();
-        rightSparksCenterPannel.GetComponent<ParticleSystem>().Play();
+        leftSparksCenterPannel.Play();
+        rightSparksCenterPannel.Play();
     }
 
     void stopSparksCenter() {
-        leftSparksCenterPannel.GetComponent<ParticleSystem>().Stop();
-        rightSparksCenterPannel.GetComponent<ParticleSystem>().Stop();
+        leftSparksCenterPannel.Stop();
+        rightSparksCenterPannel.Stop();
     }
     
     void playSparksSides() {
-        leftPannelSparks.GetComponent<ParticleSystem>().Play();
-        righPanneltSparks.GetComponent<ParticleSystem>().Play();
+        leftPannelSparks.Play();
+        rightPannelSparks.Play();
     }
 
     void stopSparksSides() {
-        leftPannelSparks.GetComponent<ParticleSystem>().Stop();
-        righPanneltSparks.GetComponent<ParticleSystem>().Stop();
+        leftPannelSparks.Stop();
+        rightPannelSparks.Stop();
     }
 
     public void callShowMenu() {
