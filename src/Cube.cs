@@ -128,6 +128,6 @@ public class Cube : MonoBehaviour
         yield return new WaitForSeconds(1F);
         Destroy(pickedUP.gameObject);
         // Destroying the parent also destroys this child, which ends the remaining coroutines.
-        Destroy(cube.gameObject);
+        Destroy(cube);
     }
 }

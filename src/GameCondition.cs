@@ -114,6 +114,6 @@ public class GameCondition : MonoBehaviour
     }
 
     void destroyPlayer () {
-        Destroy(GameObject.Find("Player").gameObject);
+        Destroy(GameObject.Find("Player"));
     }
 }

@@ -83,7 +83,7 @@ public class Stage : MonoBehaviour
         // handlers, so this runs once.
         if (rowsDeleteds > 9)
         {
-            Destroy(details.gameObject);
+            Destroy(details);
             iMovedDown -= moveDetailsDown;
             rowIsDrawed -= deleteDetails;
         }

@@ -45,8 +45,6 @@ namespace UnityEngine {
             Engine.roots.Add(this);
         }
 
-        public GameObject gameObject => this;
-
         public static GameObject Find(string name) {
             return Engine.All().Find(g => g.name == name);
         }
