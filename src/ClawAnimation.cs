@@ -41,7 +41,7 @@ public class ClawAnimation : MonoBehaviour {
 
         
         for (int i = 1; i <= 4; i++) {
-            chains.Add(GameObject.Find("Chain" + i.ToString()));
+            chains.Add(GameObject.Find("Chain" + i));
         }
 
         StartCoroutine("animationClaw");

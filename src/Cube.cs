@@ -31,8 +31,8 @@ public class Cube : MonoBehaviour
         // Rotates 0.05 degrees per frame, so the spin speed follows the frame rate. The child and
         // canvas are reset afterwards so they don't inherit the spin.
         cube.transform.Rotate(0, 0.05f, 0);
-        transform.rotation = Quaternion.Euler(0, 0, 0);
-        canvas.transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
+        canvas.transform.rotation = Quaternion.identity;
     }
 
     //because the scene is loading, camera is doing voodoo things, so one seconds i wait :]

@@ -23,7 +23,7 @@ public class ElectricThings : MonoBehaviour
         for (int i = 0; i < 22; i++)
         {
             //Add into the list the gameobjets 
-            electricArcs.Add(GameObject.Find("electricArc (" + i.ToString() + ")"));
+            electricArcs.Add(GameObject.Find("electricArc (" + i + ")"));
         }
     }
 

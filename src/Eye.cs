@@ -10,7 +10,7 @@ public class Eye : MonoBehaviour
     void Update()
     {
         // Keeps the eye upright in world space while its parent craft rotates.
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
     }
 
     public void turnOffEye() {

@@ -8,7 +8,7 @@ public class FallingDown : MonoBehaviour
         if (collision.gameObject.tag == "Player")
         {
             // The upward kick is the player's speed × 200, so it grows with the fall speed.
-            Vector2 direction = new Vector2(0, 1);
+            Vector2 direction = Vector2.up;
             float forceMag = collision.GetComponent<Rigidbody2D>().velocity.magnitude * 200;
             collision.GetComponent<Rigidbody2D>().AddForce(direction * forceMag);
             collision.gameObject.GetComponent<PlayerBehavior>().killPlayer();
