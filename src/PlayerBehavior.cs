@@ -10,7 +10,7 @@ public class PlayerBehavior : MonoBehaviour {
     bool playerInputs = false, leftArrowIsPressed = false, rightArrowIsPressed = false;
     public ParticleSystem leftSmoke, rightSmoke, leftFlame, rightFlame;
     float lastX; 
-    int untileUnstuckPlayer = 2;
+    int untilUnstuckPlayer = 2;
     public float propulsion;
 
     void Start() {
@@ -24,10 +24,10 @@ public class PlayerBehavior : MonoBehaviour {
         if (playerInputs) {
             // The space key kicks the craft free only after it has been inside a trigger long
             // enough for the counter below to reach 0.
-            if (untileUnstuckPlayer == 0 && Input.GetKey(KeyCode.Space)) {
+            if (untilUnstuckPlayer == 0 && Input.GetKey(KeyCode.Space)) {
                 rbPlayer.AddForce(new Vector2(0 , 200f));
                 rbPlayer.AddTorque(80f);
-                untileUnstuckPlayer = 2;
+                untilUnstuckPlayer = 2;
             }
             if (Input.GetKey(KeyCode.LeftArrow)) {
                 // Multiplied by deltaTime because force is added every frame while the key is
@@ -126,8 +126,8 @@ public class PlayerBehavior : MonoBehaviour {
     }
 
     void timerForUnstuck () {
-        if (untileUnstuckPlayer > 0) {
-            untileUnstuckPlayer -= 1;
+        if (untilUnstuckPlayer > 0) {
+            untilUnstuckPlayer -= 1;
         }
     }
         
@@ -135,6 +135,6 @@ public class PlayerBehavior : MonoBehaviour {
         CancelInvoke("timerForUnstuck");
         // Leaving the trigger stops the countdown and resets it to 2, so the player has to wait
         // the full time again on the next contact.
-        untileUnstuckPlayer = 2;
+        untilUnstuckPlayer = 2;
     }
 }
