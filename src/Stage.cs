@@ -35,9 +35,9 @@ public class Stage : MonoBehaviour
     private int rowsDrawed;
 
     //Set a value to the tileslist
-    public void setChoicedTiles(int chociedTile)
+    public void setChoicedTiles(int choicedTile)
     {
-        choicedTiles = chociedTile;
+        choicedTiles = choicedTile;
     }
 
     /// <summary>
@@ -77,11 +77,11 @@ public class Stage : MonoBehaviour
     public event System.Action<int> rowIsDrawed=delegate { };
     //Reserva un evento sin necesidad de peligro
     public event System.Action iMovedDown=delegate { };
-    private void deleteDetails(int rowsDeleteds)
+    private void deleteDetails(int rows)
     {
         // The first call with 10 or more rows crossed destroys Details and unsubscribes both
         // handlers, so this runs once.
-        if (rowsDeleteds > 9)
+        if (rows > 9)
         {
             Destroy(details);
             iMovedDown -= moveDetailsDown;
@@ -142,12 +142,12 @@ public class Stage : MonoBehaviour
                 else
                 {
                     // column[0] is the left side and column[1] the right side.
-                    int count2 = 0;
+                    int side = 0;
                     if (i == 25)
                     {
-                        count2 += 1;
+                        side += 1;
                     }
-                    findTilemap("Enviroment").SetTile(new Vector3Int(i, rowsDrawed + 17, 0), column[count2]);
+                    findTilemap("Enviroment").SetTile(new Vector3Int(i, rowsDrawed + 17, 0), column[side]);
                 }
                 if (i == 0)
                 {
@@ -164,17 +164,17 @@ public class Stage : MonoBehaviour
             {
                 if (rowsDeleted % eachRowDraw == 0)
                 {
-                    bool selecter = true;
+                    bool outsideDoors = true;
                     //For draw the door
                     foreach (int door in doors)
                     {
                         // A door starting at door covers door .. door + doorSizeBlocks - 1.
                         if (door <= i && door + doorSizeBlocks > i)
                         {
-                            selecter = false;
+                            outsideDoors = false;
                         }
                     }
-                    if (selecter)
+                    if (outsideDoors)
                     {
 
                         findTilemap("Enviroment").SetTile(new Vector3Int(i, rowsDrawed + 17, 0), tilesList[choicedTiles]);
@@ -186,9 +186,9 @@ public class Stage : MonoBehaviour
                         // Cubes are only spawned on wall rows whose wall index is a multiple of
                         // eachRowDrawCubes. For example, eachRowDraw 5 and eachRowDrawCubes 2
                         // gives rowsDeleted 10, 20, 30.
-                        foreach (int cubesaas in cubes)
+                        foreach (int cubeColumn in cubes)
                         {
-                            if (i == cubesaas)
+                            if (i == cubeColumn)
                             {
                                 // x + 0.5 centres the cube on its tile, and z -0.2 puts it in
                                 // front of the tilemaps.
@@ -222,26 +222,26 @@ public class Stage : MonoBehaviour
     /// </summary>
     private List<int> rngCube(List<int> doors)
     {
-        int interations = cubesPerRow;
+        int cubesLeft = cubesPerRow;
         List<int> cubesList = new();
-        while (interations > 0)
+        while (cubesLeft > 0)
         {
             int rng = Random.Range(1, 25);
-            bool selecter = true;
+            bool outsideDoors = true;
             foreach (int door in doors)
             {
                 for (int i = 0; i < doorSizeBlocks; i++)
                 {
                     if (door + i == rng)
                     {
-                        selecter = false;
+                        outsideDoors = false;
                     }
                 }
             }
-            if (selecter)
+            if (outsideDoors)
             {
                 cubesList.Add(rng);
-                interations--;
+                cubesLeft--;
             }
         }
         return cubesList;
@@ -278,7 +278,7 @@ public class Stage : MonoBehaviour
                 // The max is exclusive, so the last door tile is at most column 23. With
                 // doorSizeBlocks 3, rng is from 1 to 21.
                 int rng = Random.Range(1, 26 - doorSizeBlocks);
-                bool selecter = true;
+                bool outsideDoors = true;
                 //If another door is near the new door, it erase it.
                 foreach (int door in doorPositions)
                 {
@@ -286,10 +286,10 @@ public class Stage : MonoBehaviour
                     // always leaves at least one wall tile between doors.
                     if ((door <= rng && door + doorSizeBlocks >= rng) || (door <= rng + doorSizeBlocks && door + doorSizeBlocks >= rng + doorSizeBlocks))
                     {
-                        selecter = false;
+                        outsideDoors = false;
                     }
                 }
-                if (selecter)
+                if (outsideDoors)
                 {
                     doorPositions.Add(rng);
                 }
