@@ -37,9 +37,9 @@ public class ElectricThings : MonoBehaviour
         // Realtime waits keep working when timeScale is 0.
         for (int cycles = 2; cycles > 0; cycles--)
         {
-            foreach (GameObject gameObject in electricArcs)
+            foreach (GameObject electricArc in electricArcs)
             {
-                gameObject.GetComponent<Image>().enabled = true;
+                electricArc.GetComponent<Image>().enabled = true;
             }
             //Iterate thru the list of "electric arcs"
             for (int i = 0; i < 22; i++)
@@ -51,9 +51,9 @@ public class ElectricThings : MonoBehaviour
         }
 
         // The sequence ends with every arc visible.
-        foreach (GameObject gameObject in electricArcs)
+        foreach (GameObject electricArc in electricArcs)
         {
-            gameObject.GetComponent<Image>().enabled = true;
+            electricArc.GetComponent<Image>().enabled = true;
         }
     }
     #endregion
@@ -62,9 +62,9 @@ public class ElectricThings : MonoBehaviour
     /// </summary>
     public void shutDownElectricArc()
     {
-        foreach (GameObject gameObject in electricArcs)
+        foreach (GameObject electricArc in electricArcs)
         {
-            gameObject.GetComponent<Image>().enabled = false;
+            electricArc.GetComponent<Image>().enabled = false;
         }
     }
 
@@ -86,11 +86,11 @@ public class ElectricThings : MonoBehaviour
             {
                 timer = 0;
                 //Iterates the list 
-                foreach (GameObject gameObject in electricArcs)
+                foreach (GameObject electricArc in electricArcs)
                 {
                     // Every arc gets the same sprite first; then three-arc windows are overwritten
                     // with sprites 0 to 2.
-                    gameObject.GetComponent<Image>().sprite = sprites[countSprites];
+                    electricArc.GetComponent<Image>().sprite = sprites[countSprites];
                 }
                 //colocate the same image in  46 different  objects 
                 for (int i = 0; i < 3; i++)
