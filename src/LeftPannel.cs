@@ -5,15 +5,12 @@ using UnityEngine;
 
 public class LeftPannel : MonoBehaviour
 {
-    /// <summary>
-    /// Inside this class, Time means this field, so UnityEngine.Time would need its full name here.
-    /// </summary>
-    TextMeshProUGUI Time;
+    TextMeshProUGUI timeLabel;
     TextMeshProUGUI timeNums;
 
     void Start()
     {
-        Time = GameObject.Find("Timer").GetComponent<TextMeshProUGUI>();
+        timeLabel = GameObject.Find("Timer").GetComponent<TextMeshProUGUI>();
         timeNums = GameObject.Find("NumbersTimer").GetComponent<TextMeshProUGUI>();
     }
 
@@ -58,10 +55,10 @@ public class LeftPannel : MonoBehaviour
     private IEnumerator blink()
     {
         // On for 0.1 s, off for 0.3 s, then seven 0.01 s toggles.
-        Time.enabled = true;
+        timeLabel.enabled = true;
         timeNums.enabled = true;
         yield return new WaitForSeconds(0.1f);
-        Time.enabled = false;
+        timeLabel.enabled = false;
         timeNums.enabled = false;
         yield return new WaitForSeconds(0.3f);
 
@@ -70,12 +67,12 @@ public class LeftPannel : MonoBehaviour
         {
             if (cycles % 2 == 0)
             {
-                Time.enabled = true;
+                timeLabel.enabled = true;
                 timeNums.enabled = true;
             }
             else
             {
-                Time.enabled = false;
+                timeLabel.enabled = false;
                 timeNums.enabled = false;
             }
             yield return new WaitForSeconds(0.01f);

@@ -5,12 +5,12 @@ using UnityEngine;
 
 public class RightPannel : MonoBehaviour
 {
-    TextMeshProUGUI Score;
+    TextMeshProUGUI scoreLabel;
     TextMeshProUGUI scoreNums;
 
     void Start()
     {
-        Score = GameObject.Find("Score").GetComponent<TextMeshProUGUI>();
+        scoreLabel = GameObject.Find("Score").GetComponent<TextMeshProUGUI>();
         scoreNums = GameObject.Find("NumbersScore").GetComponent<TextMeshProUGUI>();
     }
 
@@ -31,10 +31,10 @@ public class RightPannel : MonoBehaviour
     {
         // Same pattern as the time panel: on for 0.1 s, off for 0.3 s, then seven quick toggles.
         scoreNums.enabled = true;
-        Score.enabled = true;
+        scoreLabel.enabled = true;
         yield return new WaitForSeconds(0.1f);
         scoreNums.enabled = false;
-        Score.enabled = false;
+        scoreLabel.enabled = false;
         yield return new WaitForSeconds(0.3f);
 
         // Cycle 0 is even, so the score always ends visible.
@@ -43,12 +43,12 @@ public class RightPannel : MonoBehaviour
             if (cycles % 2 == 0)
             {
                 scoreNums.enabled = true;
-                Score.enabled = true;
+                scoreLabel.enabled = true;
             }
             else
             {
                 scoreNums.enabled = false;
-                Score.enabled = false;
+                scoreLabel.enabled = false;
 
             }
             yield return new WaitForSeconds(0.01f);
