@@ -20,7 +20,7 @@ public class GameCondition : MonoBehaviour
         stage = GetComponent<Stage>();
         // Subscribes to the stage's row event; the handler changes difficulty from the number of
         // rows drawn.
-        stage.rowIsDrawed +=  new System.Action<int>(gameCondition); // Pattern observer
+        stage.rowIsDrawed += gameCondition; // Pattern observer
         rightPannel = GameObject.Find("RightPannel").GetComponent<RightPannel>();
         leftPannel = GameObject.Find("LeftPannel").GetComponent<LeftPannel>();
         rail = GameObject.Find("Rail").GetComponent<Rail>();
