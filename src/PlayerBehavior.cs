@@ -9,7 +9,6 @@ public class PlayerBehavior : MonoBehaviour {
     Eye eye;
     bool playerInputs = false, leftArrowIsPressed = false, rightArrowIsPressed = false;
     public ParticleSystem leftSmoke, rightSmoke, leftFlame, rightFlame;
-    float lastX; 
     int untilUnstuckPlayer = 2;
     public float propulsion;
 
