@@ -42,7 +42,7 @@ public class ElectricThings : MonoBehaviour
                 electricArc.GetComponent<Image>().enabled = true;
             }
             //Iterate thru the list of "electric arcs"
-            for (int i = 0; i < 22; i++)
+            for (int i = 0; i < electricArcs.Count; i++)
             {
                 electricArcs[i].GetComponent<Image>().enabled = false;
                 yield return new WaitForSecondsRealtime(0.008f);
